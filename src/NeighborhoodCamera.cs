@@ -19,7 +19,7 @@ public class NeighborhoodCamera : MonoBehaviour {
 
     public float panTime = 1.0f;
     public float zoomTime = 1.0f;
-    private bool pan = true;
+    protected bool pan = true;
 
     private Camera parent;
 

@@ -1,4 +1,4 @@
-using Persistence;
+using static Persistence;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -90,7 +90,7 @@ namespace HouseScene {
 
 		public PlaceHolder Fill(Item content) {
 			PlaceHolder ph = GetComponentInChildren<PlaceHolder>();
-			House.Instance.PlaceObject(content.gameObject, ph, inmediately: true);
+			House.Instance.PlaceObject(content.gameObject, ph, disablePlaceHolder: true);
 			return ph;
 		}
 

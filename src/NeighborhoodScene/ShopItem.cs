@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using GameAnalyticsSDK;
-using Persistence;
+using static Persistence;
 
 namespace NeighborhoodScene {
 public class ShopItem : ShopItemBase {

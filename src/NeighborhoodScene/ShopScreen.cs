@@ -242,10 +242,10 @@ namespace NeighborhoodScene
 			// VIDEO payments get the rewarded-video prefab; REGULAR and any other value get the
 			// plain shop item.
 			switch (item.payment) {
-			case NeighborhoodScene.Equipment.Payment.VIDEO:
+			case Equipment.Payment.VIDEO:
 				newItem = Instantiate(Resources.Load<VideoRewardedItem>("Prefabs/Shop/VideoRewardedItem"));				
 				break;
-			case NeighborhoodScene.Equipment.Payment.REGULAR:
+			case Equipment.Payment.REGULAR:
 			default:
 				newItem = Instantiate(Resources.Load<ShopItem>("Prefabs/Shop/ShopItem"));
 				break;

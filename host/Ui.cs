@@ -1,0 +1,83 @@
+// Stands in for the Unity editor's scene building: small helpers the scene files share.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Ui
+{
+    public static GameObject Make(string name, GameObject parent = null, Vector3 position = default)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent.transform, false);
+        }
+        go.transform.localPosition = position;
+        return go;
+    }
+
+    public static GameObject Canvas(string name = "Canvas")
+    {
+        GameObject go = Make(name);
+        go.AddComponent<Canvas>();
+        return go;
+    }
+
+    public static Text Text(GameObject parent, string name, string text = "")
+    {
+        Text t = Make(name, parent).AddComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    public static Image Image(GameObject parent, string name, Sprite sprite = null)
+    {
+        Image image = Make(name, parent).AddComponent<Image>();
+        image.sprite = sprite;
+        return image;
+    }
+
+    // label null: no label child; else a child Text named NAME + "Text"
+    public static Button Button(GameObject parent, string name, string label, Action onClick)
+    {
+        GameObject go = Make(name, parent);
+        Button button = go.AddComponent<Button>();
+        if (label != null)
+        {
+            Text(go, name + "Text", label);
+        }
+        button.onClick.AddListener(() => onClick());
+        return button;
+    }
+
+    public static Toggle Toggle(GameObject parent, string name, string label, bool isOn, Action<bool> onChange)
+    {
+        GameObject go = Make(name, parent);
+        Toggle toggle = go.AddComponent<Toggle>();
+        Text(go, name + "Text", label);
+        toggle.isOn = isOn;
+        toggle.onValueChanged.AddListener(on => onChange(on));
+        return toggle;
+    }
+
+    public static GameObject Prefab(string path)
+    {
+        GameObject go = GameObject.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
+        Resources.Register(path, go);
+        return go;
+    }
+
+    public static Sprite Sprite(string path, float widthPx = 24, float heightPx = 24)
+    {
+        Sprite sprite = UnityEngine.Sprite.Blank(path, widthPx, heightPx);
+        Resources.Register(path, sprite);
+        return sprite;
+    }
+
+    public static AudioClip Clip(string path, float seconds)
+    {
+        AudioClip clip = new AudioClip(path, seconds);
+        Resources.Register(path, clip);
+        return clip;
+    }
+}

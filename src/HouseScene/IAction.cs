@@ -1,0 +1,7 @@
+namespace HouseScene
+{
+    public interface IAction
+    {
+        void Stop();
+    }
+}

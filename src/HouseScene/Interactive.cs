@@ -1,0 +1,8 @@
+namespace HouseScene
+{
+    public interface Interactive
+    {
+        void OnPlayerEntersInteractiveArea();
+        void OnPlayerExitsInteractiveArea();
+    }
+}

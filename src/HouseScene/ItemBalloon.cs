@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace HouseScene
+{
+    [RequireComponent(typeof(SpriteRenderer))]
+    public class ItemBalloon : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace HouseScene
+{
+    public class Window : Entrance
+    {
+    }
+}

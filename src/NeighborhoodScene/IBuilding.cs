@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace NeighborhoodScene
+{
+    public interface IBuilding
+    {
+        void Click();
+
+        Bounds GetBounds();
+    }
+}

@@ -1,0 +1,94 @@
+// Stand-in for the Google Mobile Ads SDK: ads load at once and "show" as a line on standard output.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) { }
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public Builder AddTestDevice(string deviceId) => this;
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class InterstitialAd
+    {
+        readonly string id;
+        bool loaded;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
+        public InterstitialAd(string adUnitId) { id = adUnitId; }
+
+        public void LoadAd(AdRequest request)
+        {
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() => loaded;
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            Console.WriteLine("[ad] interstitial " + id);
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy() { loaded = false; }
+    }
+
+    public class RewardBasedVideoAd
+    {
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        string id;
+        bool loaded;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
+        public event EventHandler<Reward> OnAdRewarded;
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            id = adUnitId;
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public bool IsLoaded() => loaded;
+
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            Console.WriteLine("[ad] rewarded video " + id);
+            OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+            OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize();
+    }
+
+    public enum AdPosition { Top, Bottom }
+
+    public class BannerView
+    {
+        readonly string id;
+        readonly AdPosition position;
+        public BannerView(string adUnitId, AdSize size, AdPosition position) { id = adUnitId; this.position = position; }
+        public void LoadAd(AdRequest request) { Console.WriteLine("[ad] banner at the " + position.ToString().ToLower() + " " + id); }
+        public void Destroy() { }
+    }
+}
