@@ -84,7 +84,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            if (includeInactive || activeInHierarchy) Collect(this, includeInactive, list);
+            if (includeInactive || active) Collect(this, includeInactive, list);
             return list.ToArray();
         }
 

@@ -44,4 +44,12 @@ namespace UnityEngine
             }
         }
     }
+
+    // Gizmos draw only in an editor; here they do nothing.
+    public static class Gizmos
+    {
+        public static Color color;
+
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
 }

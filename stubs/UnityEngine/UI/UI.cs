@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI: the graphic and control components the scripts touch; nothing is drawn.
+// Stand-in for UnityEngine.UI and Canvas: the graphic and control components the scripts touch; nothing is drawn.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
