@@ -183,6 +183,11 @@ public static class Commands
                     Console.WriteLine(go.name + ": " + Regex.Replace(text.text, "<[^>]*>", ""));
                 }
             }
+            HeatMeter heat = go.GetComponent<HeatMeter>();
+            if (heat != null)
+            {
+                Console.WriteLine(go.name + ": " + Mathf.RoundToInt(100 * heat.fillBar.fillAmount) + "%");
+            }
             Button button = go.GetComponent<Button>();
             Toggle toggle = go.GetComponent<Toggle>();
             if (button != null && button.enabled && button.interactable)
@@ -222,6 +227,10 @@ public static class Commands
         }
         foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
         {
+            if (script is NeighborhoodScene.IBuilding)
+            {
+                return true;
+            }
             foreach (string method in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
             {
                 if (script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)

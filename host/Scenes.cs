@@ -5,5 +5,8 @@ public static class Scenes
     {
         MenuScenes.Register();
         NeighborhoodScenes.Register();
+        EndingScenes.Register();
+        HouseScenes.Register(); HeistContent.Register();
+        TutorialScene.Register();
     }
 }

@@ -123,7 +123,7 @@ public class GameRules : SingletonScriptableObject<GameRules>
     public static readonly float PLAYER_SPEED_BASE = 1.25f;
 
     public static readonly int NOISE_DOG_BARK = 5;
-    public static readonly float[] DOG_CHANCE = new float[] { 0.95f, 0.90f, 8.00f, 0.75f, 0.00f };
+    public static readonly float[] DOG_CHANCE = new float[] { 0.95f, 0.90f, 0.80f, 0.75f, 0.00f };
 
     // CROWBAR
     public static float[] TIME_CROWBAR_DOOR_ = new float[] { 3, 6, 18 };

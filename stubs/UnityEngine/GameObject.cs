@@ -84,16 +84,16 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            if (includeInactive || active) Collect(this, includeInactive, list);
+            Collect(this, includeInactive, list);
             return list.ToArray();
         }
 
         static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
         {
-            if (!includeInactive && !g.active) return;
             foreach (Component c in g.components)
                 if (c is T t) list.Add(t);
-            foreach (Transform child in g.transform.children) Collect(child.gameObject, includeInactive, list);
+            foreach (Transform child in g.transform.children)
+                if (includeInactive || child.gameObject.active) Collect(child.gameObject, includeInactive, list);
         }
 
         public T GetComponentInParent<T>()

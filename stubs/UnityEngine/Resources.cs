@@ -52,8 +52,8 @@ namespace UnityEngine
                 asset.name = Path.GetFileName(path);
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
             }
-            else if (type == typeof(Sprite)) asset = Sprite.Blank(path);
-            else if (type == typeof(AudioClip)) asset = new AudioClip(path);
+            else if (type == typeof(Sprite)) asset = Sprite.Blank(Path.GetFileName(path));
+            else if (type == typeof(AudioClip)) asset = new AudioClip(Path.GetFileName(path));
             else return null;
             return loaded[key] = asset;
         }
