@@ -119,23 +119,29 @@ public static class Commands
         }
     }
 
+    // NAME#k: the k-th so named; else the first that takes a click, or the first so named
     static GameObject Find(string name)
     {
-        int count = 1;
+        int count = 0;
         Match m = Regex.Match(name, "^(.+)#([0-9]+)$");
         string[] path = (m.Success ? m.Groups[1].Value : name).Split('/');
         if (m.Success)
         {
             count = int.Parse(m.Groups[2].Value);
         }
+        GameObject first = null;
         foreach (GameObject go in Engine.AllObjects())
         {
-            if (go.activeInHierarchy && Named(go.transform, path, path.Length - 1) && --count == 0)
+            if (go.activeInHierarchy && Named(go.transform, path, path.Length - 1))
             {
-                return go;
+                if (m.Success ? --count == 0 : go.GetComponent<Button>() != null || go.GetComponent<Toggle>() != null || HasMouseScript(go))
+                {
+                    return go;
+                }
+                first = first ?? go;
             }
         }
-        return null;
+        return m.Success ? null : first;
     }
 
     static bool FindPair(string[] words, out GameObject a, out GameObject b)

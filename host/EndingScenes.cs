@@ -10,10 +10,6 @@ public static class EndingScenes
     {
         SceneManager.RegisterScene("GameOver", BuildGameOver);
         SceneManager.RegisterScene("Victory", BuildVictory);
-        for (int i = 0; i < 4; i++)
-        {
-            Ui.Sprite("Sprites/Characters/heads/heads_" + i);
-        }
         MuseumMaps.Register();
     }
 
@@ -41,8 +37,7 @@ public static class EndingScenes
         call.buttonDisabled = Resources.Load<Sprite>("Sprites/GUI/button_disabled");
         call.textColorAvailable = Color.white;
         call.textColorUnavailable = Color.grey;
-        call.dialogManager = Ui.Make("Dialogs", canvas).AddComponent<DialogManager>();
-        call.dialogManager.dialogBalloon = Balloon(call.dialogManager.gameObject);
+        call.dialogManager = Ui.Dialogs(canvas);
         call.transitionScreen = Ui.Image(canvas, "TransitionScreen").gameObject;
 
         GameObject video = Ui.Make("RewardedVideo");
@@ -65,21 +60,5 @@ public static class EndingScenes
     static GameObject Label(GameObject canvas, string name)
     {
         return Ui.Text(canvas, name).gameObject;
-    }
-
-    static DialogBalloon Balloon(GameObject parent)
-    {
-        GameObject go = Ui.Make("Balloon", parent);
-        DialogBalloon balloon = go.AddComponent<DialogBalloon>();
-        go.AddComponent<Button>().onClick.AddListener(balloon.RunCallbackFunction);
-        balloon.dialogPanel = Ui.Image(go, "DialogPanel").gameObject;
-        balloon.leftHead = Ui.Image(go, "LeftHead");
-        balloon.rightHead = Ui.Image(go, "RightHead");
-        balloon.textUI = Ui.Text(go, "DialogText");
-        balloon.leftDialog = Resources.Load<Sprite>("Sprites/GUI/dialog_left");
-        balloon.rightDialog = Resources.Load<Sprite>("Sprites/GUI/dialog_right");
-        balloon.centeredDialog = Resources.Load<Sprite>("Sprites/GUI/dialog_centered");
-        go.SetActive(false);
-        return balloon;
     }
 }

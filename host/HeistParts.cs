@@ -55,9 +55,8 @@ public static class HeistParts
         Ui.Text(prefab, "Value");
 
         Resources.Register("Animations/ItemPalpitation", new RuntimeAnimatorController("ItemPalpitation")
-            .AddState("Idle").AddState("Palpitation").AddState("PalpitationFlipped")
-            .AddTransition("Any", "PalpitationFlipped", null, "Flipped").AddTransition("Any", "Palpitation", null, "Flipped", false)
-            .AddTransition("Any", "Idle", null, "Stop"));
+            .AddState("Palpitation").AddState("PalpitationFlipped").AddState("Stopped").AddTransition("Any", "Stopped", null, "Stop")
+            .AddTransition("Palpitation", "PalpitationFlipped", null, "Flipped").AddTransition("PalpitationFlipped", "Palpitation", null, "Flipped", false));
 
         RuntimeAnimatorController animator = new RuntimeAnimatorController("Backpack")
             .AddState("Up").AddState("BackpackGoingDown").AddState("BackpackGoingUp", 0.5f, "Up")
@@ -102,6 +101,7 @@ public static class HeistParts
         hud.inGameHUD = Ui.Make("InGameHUD", canvas);
         hud.buttonBackpack = Ui.Button(hud.inGameHUD, "Backpack", null, hud.ButtonBackpackPressed).gameObject;
         hud.buttonOk = Ui.Button(hud.inGameHUD, "OK", null, hud.ButtonOkPressed).gameObject;
+        hud.buttonOk.SetActive(false);
         hud.buttonExit = Ui.Button(hud.inGameHUD, "Exit", null, hud.ButtonExitPressed).gameObject;
         hud.buttonSilentWalk = Ui.Button(hud.inGameHUD, "SilentWalk", null, hud.ButtonSilentWalkPressed).gameObject;
         hud.inGameHUD.SetActive(false);

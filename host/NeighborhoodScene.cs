@@ -53,19 +53,7 @@ public static class NeighborhoodScenes
         hud.heatMeter.greenToRedGradient.SetKeys(new[] { new GradientColorKey(Color.green, 0), new GradientColorKey(Color.red, 1) },
             new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) });
 
-        hud.dialogManager = Ui.Make("Dialogs", canvas).AddComponent<DialogManager>();
-        GameObject go = Ui.Make("DialogBalloon", hud.dialogManager.gameObject);
-        DialogBalloon balloon = go.AddComponent<DialogBalloon>();
-        go.AddComponent<Button>().onClick.AddListener(balloon.RunCallbackFunction);
-        balloon.dialogPanel = Ui.Image(go, "DialogPanel").gameObject;
-        balloon.leftHead = Ui.Image(go, "LeftHead");
-        balloon.rightHead = Ui.Image(go, "RightHead");
-        balloon.textUI = Ui.Text(go, "DialogText");
-        balloon.leftDialog = Art("Sprites/GUI/dialog_left");
-        balloon.rightDialog = Art("Sprites/GUI/dialog_right");
-        balloon.centeredDialog = Art("Sprites/GUI/dialog_centered");
-        go.SetActive(false);
-        hud.dialogManager.dialogBalloon = balloon;
+        hud.dialogManager = Ui.Dialogs(canvas);
         return hud;
     }
 

@@ -80,4 +80,22 @@ public static class Ui
         Resources.Register(path, clip);
         return clip;
     }
+
+    // a DialogManager with its clickable balloon
+    public static DialogManager Dialogs(GameObject parent)
+    {
+        DialogManager dialogs = Make("Dialogs", parent).AddComponent<DialogManager>();
+        GameObject go = Make("DialogBalloon", dialogs.gameObject);
+        DialogBalloon balloon = dialogs.dialogBalloon = go.AddComponent<DialogBalloon>();
+        go.AddComponent<Button>().onClick.AddListener(balloon.RunCallbackFunction);
+        balloon.dialogPanel = Image(go, "DialogPanel").gameObject;
+        balloon.leftHead = Image(go, "LeftHead");
+        balloon.rightHead = Image(go, "RightHead");
+        balloon.textUI = Text(go, "DialogText");
+        balloon.leftDialog = Resources.Load<Sprite>("Sprites/GUI/dialog_left");
+        balloon.rightDialog = Resources.Load<Sprite>("Sprites/GUI/dialog_right");
+        balloon.centeredDialog = Resources.Load<Sprite>("Sprites/GUI/dialog_centered");
+        go.SetActive(false);
+        return dialogs;
+    }
 }

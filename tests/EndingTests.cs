@@ -26,9 +26,9 @@ public class EndingTests
         World.Run("wait 5");
         Random.InitState(seed);
         string said = World.Run("click WatchVideo\nshow\nwait 4\nshow");
-        while (Engine.AllObjects().Any(o => o.name == "Balloon" && o.activeInHierarchy))
+        while (Engine.AllObjects().Any(o => o.name == "DialogBalloon" && o.activeInHierarchy))
         {
-            said += World.Run("click Balloon\nclick Balloon\nshow");
+            said += World.Run("click DialogBalloon\nclick DialogBalloon\nshow");
         }
         return said;
     }
@@ -51,13 +51,13 @@ public class EndingTests
         string call = World.Run("click WatchVideo\nshow\nwait 4\nshow");
         Assert.Contains("[ad] rewarded video", call);
         Assert.Contains("ringing_tone_hang_up", call);
-        Assert.Contains("DialogText: " + L("last_call_intro") + "\nclick: Balloon\n", call);
+        Assert.Contains("DialogText: " + L("last_call_intro") + "\nclick: DialogBalloon\n", call);
         Assert.Contains("tic_tac (loop)", call);
-        string typed = World.Run("click Balloon\nshow");
+        string typed = World.Run("click DialogBalloon\nshow");
         Assert.Contains("DialogText: " + L("last_call_intro") + "\n", typed);
         Assert.DoesNotContain("tic_tac", typed);
-        Assert.Contains("DialogText: " + L("last_call_success_1"), World.Run("click Balloon\nshow"));
-        Assert.Contains("scene: Neighborhood", World.Run("click Balloon\nclick Balloon\nclick Balloon\nclick Balloon\nclick Balloon\nclick Balloon\nshow"));
+        Assert.Contains("DialogText: " + L("last_call_success_1"), World.Run("click DialogBalloon\nshow"));
+        Assert.Contains("scene: Neighborhood", World.Run("click DialogBalloon\nclick DialogBalloon\nclick DialogBalloon\nclick DialogBalloon\nclick DialogBalloon\nclick DialogBalloon\nshow"));
         Assert.Equal(0.9f * GameRules.MAX_HEAT, Persistence.GameData.heat);
         Assert.True(Persistence.GameData.lastCallAlreadyMade);
     }

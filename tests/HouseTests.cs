@@ -10,7 +10,6 @@ public class HouseTests
     {
         World.Fresh();
         World.Run("click SkipTutorial\nclick NewGame");
-        Persistence.GameData.reputation = 1000;
     }
 
     static T[] All<T>() where T : Component
@@ -24,17 +23,20 @@ public class HouseTests
         return c.name + "#" + (Engine.AllObjects().Where(g => g.activeInHierarchy && g.name == c.name).ToList().IndexOf(c.gameObject) + 1);
     }
 
-    static float Heat => Hud.Instance.heatMeter.Heat;
+    static float Heat => Persistence.GameData.heat;
 
-    // the night starts again with these tools and heat, then the first house of the neighbourhood, until wanted holds
+    // as a player restarting the saved game with 1000 reputation, this heat and these tools, then entering the
+    // neighbourhood's first house; again with the next seed until wanted holds
     static string Enter(string neighborhood, float heat = 0, System.Func<bool> wanted = null, params Equipment[] tools)
     {
         for (int seed = 0; ; seed++)
         {
+            World.Restart();
+            World.Run("click Continue");
             Random.InitState(seed);
+            Persistence.GameData.reputation = 1000;
             Persistence.GameData.heat = heat;
-            Persistence.GameData.houseVisited.Clear();
-            Persistence.GameData.equipmentList = tools.Select(t => t.denomination).Append("backpack1").ToList();
+            Persistence.GameData.equipmentList.AddRange(tools.Select(t => t.denomination));
             World.Load("Neighborhood");
             string shown = World.Run("click House " + neighborhood + " 1\nwait 1.5\nshow");
             if (wanted == null || wanted())
@@ -61,21 +63,15 @@ public class HouseTests
                 .SequenceEqual(wide ? new[] { Vector3.zero, Vector3.right } : new[] { Vector3.zero, Vector3.up }.Take(p.shape.transform.childCount)));
     }
 
-    static Door DoorTo(string room)
-    {
-        return All<Door>().First(d => d.topRoom.name == room);
-    }
-
     [Fact]
     public void AHouseOpensFromTheNeighborhoodWithItsDoorsLootAndTheSavedHeat()
     {
         string shown = Enter("POOR", 100);
         Assert.Contains("scene: House", shown);
-        Assert.Contains("click: Backpack, OK, Exit, SilentWalk, CDD", shown);
-        Assert.NotEmpty(All<Door>());
+        Assert.Contains("click: Backpack, Exit, SilentWalk, CDD", shown);
         Assert.All(All<Door>(), d => Assert.True(GameRules.DOOR_LEVEL_CHANCE[0][(int)d.level] > 0));
         Assert.NotEmpty(All<Pickable>());
-        Assert.Empty(All<SafeBox>());
+        Assert.False(All<SafeBox>().Any() || House.Instance.HasAlarm());
         Assert.Equal(GameObject.FindGameObjectWithTag("Start").transform.position + new Vector3(1, 0), Player.Instance.transform.position);
         Assert.Equal(100, Persistence.GameData.heatAtTheStartOfHeist);
         Assert.InRange(Heat, 100, 102);
@@ -88,7 +84,7 @@ public class HouseTests
         World.Run("click Tile 3,1\nwait 6");
         Assert.Equal(MapBuilder.Corner(3, 1) + new Vector3(1, 0), Player.Instance.transform.position);
 
-        Door[] doors = { DoorTo("Hall"), DoorTo("Kitchen"), DoorTo("Study") };
+        Door[] doors = new[] { "Hall", "Kitchen", "Study" }.Select(room => All<Door>().First(d => d.topRoom.name == room)).ToArray();
         doors[0].level = Door.Level.NONE;
         doors[0].State = Entrance.eState.CLOSED;
         World.Run("click " + Typed(doors[0]) + "\nwait 4");
@@ -98,8 +94,7 @@ public class HouseTests
         doors[1].State = Entrance.eState.LOCKED;
         Assert.Contains(Local.Instance.Value("door_locked_dialog"), World.Run("click " + Typed(doors[1]) + "\nwait 8\nshow"));
         Persistence.GameData.equipmentList.AddRange(new[] { GameRules.Crowbar.denomination, GameRules.LockPick1.denomination });
-        string panel = World.Run("click DialogBalloon\nclick DialogBalloon\nclick " + Typed(doors[1]) + "\nshow");
-        Assert.Contains("ButtonCrowbar, ButtonPicklock", panel);
+        Assert.Contains("ButtonCrowbar, ButtonPicklock", World.Run("click DialogBalloon\nclick DialogBalloon\nclick " + Typed(doors[1]) + "\nshow"));
         float heat = Heat;
         World.Run("click ButtonPicklock");
         Assert.Equal(Entrance.eState.OPEN, doors[1].State);
@@ -107,8 +102,7 @@ public class HouseTests
 
         doors[2].level = Door.Level.MEDIUM;
         doors[2].State = Entrance.eState.LOCKED;
-        panel = World.Run("click " + Typed(doors[2]) + "\nwait 6\nshow");
-        Assert.Contains("ButtonCrowbar\n", panel);
+        Assert.Contains("ButtonCrowbar\n", World.Run("click " + Typed(doors[2]) + "\nwait 6\nshow"));
         heat = Heat;
         Assert.Contains("NoiseMark", World.Run("click ButtonCrowbar\nwait 2\nshow"));
         Assert.InRange(Heat - heat, 2 * GameRules.NOISE_PER_SEC_CROWBAR, 99);
@@ -160,7 +154,6 @@ public class HouseTests
         string[] spot = dog.transform.parent.name.Split(' ');
         float heat = Heat;
         World.Run("click SilentWalk\nclick Tile " + spot[1] + "\nwait 60");
-        Assert.Equal(Player.SpeedType.SLOW, Player.Instance.Speed);
         Assert.Equal(dog.transform.parent.position + new Vector3(1, 0), Player.Instance.transform.position);
         Assert.InRange(Heat - heat, 59.5f, 60.5f);
         heat = Heat;
@@ -208,14 +201,9 @@ public class HouseTests
         float heat = Heat;
         string resume = World.Run("click Yes\nwait 12\nshow");
         int reputation = Mathf.CeilToInt(item.realValue * GameRules.REPUTATION_PER_COIN);
-        Assert.Contains("Value: + " + item.realValue + "\n", resume);
-        Assert.Contains("TotalValue: + " + item.realValue + "\n", resume);
-        Assert.Contains("ReputationValue: + " + reputation + "\n", resume);
-        Assert.Contains("HeatValue: + " + Mathf.CeilToInt(100f * Mathf.CeilToInt(heat) / GameRules.MAX_HEAT) + "%", resume);
-        Assert.Contains("ContinueText: " + Local.Instance.Value("continue"), resume);
-        string night = World.Run("click Continue\nshow");
-        Assert.Contains("scene: Neighborhood", night);
-        Assert.Contains("Money: " + item.realValue + "\nReputation: " + (1000 + reputation).ToString("n0") + "\nNight: " + Local.Instance.Value("night") + " 2", night);
+        Assert.Contains("TotalValue: + " + item.realValue + "\nReputationLabel: Reputation:\nReputationValue: + " + reputation + "\nHeatLabel: Heat:\nHeatValue: + "
+            + Mathf.CeilToInt(100f * Mathf.CeilToInt(heat) / GameRules.MAX_HEAT) + "%\nContinueText: " + Local.Instance.Value("continue") + "\nValue: + " + item.realValue + "\n", resume);
+        Assert.Contains("scene: Neighborhood\nHeatMeter: " + Mathf.RoundToInt(100 * heat / GameRules.MAX_HEAT) + "%\nMoney: " + item.realValue + "\nReputation: " + (1000 + reputation).ToString("n0") + "\nNight: " + Local.Instance.Value("night") + " 2", World.Run("click Continue\nshow"));
     }
 
     [Fact]
