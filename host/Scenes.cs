@@ -6,7 +6,8 @@ public static class Scenes
         MenuScenes.Register();
         NeighborhoodScenes.Register();
         EndingScenes.Register();
-        HouseScenes.Register(); HeistContent.Register();
+        HouseScenes.Register();
+        HeistContent.Register();
         TutorialScene.Register();
     }
 }

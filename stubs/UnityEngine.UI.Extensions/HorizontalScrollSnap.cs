@@ -10,12 +10,6 @@ namespace UnityEngine.UI.Extensions
 
         public void GoToScreen(int index) { page = index; page = CurrentPage; }
 
-        // host hook: what the next and previous buttons do
-        public void NextScreen() { GoToScreen(CurrentPage + 1); }
-
-        // host hook
-        public void PreviousScreen() { GoToScreen(CurrentPage - 1); }
-
         public void AddChild(GameObject child)
         {
             child.transform.SetParent(transform, false);

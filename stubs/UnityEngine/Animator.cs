@@ -71,8 +71,6 @@ namespace UnityEngine
             if (!triggers.Contains(name)) triggers.Add(name);
         }
 
-        public void ResetTrigger(string name) { triggers.Remove(name); }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             return new AnimatorStateInfo(state ?? (controller != null && controller.states.Count > 0 ? controller.states[0].name : null));

@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static bool isPlaying => true;
 
         public static void OpenURL(string url) => Console.WriteLine("Open URL: " + url);
         public static void Quit() => Engine.QuitRequested = true;

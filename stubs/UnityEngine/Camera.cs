@@ -8,7 +8,6 @@ namespace UnityEngine
         static readonly List<Camera> enabledCameras = new List<Camera>();
 
         public float orthographicSize = 5;
-        public bool orthographic = true;
 
         public static Camera main => enabledCameras.Find(c => c.CompareTag("MainCamera"));
 

@@ -44,8 +44,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Instantiate(Object original) => Copy(original, null);
-        public static Object Instantiate(Object original, Transform parent) => Copy(original, parent);
         public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Copy(original, parent);
 
@@ -159,5 +157,5 @@ namespace UnityEngine
         public RequireComponent(Type type) { this.type = type; }
     }
 
-    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName, fileName; public int order; }
+    [AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName; }
 }
