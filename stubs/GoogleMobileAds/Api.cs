@@ -23,14 +23,13 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class InterstitialAd
+    public abstract class FullScreenAd
     {
-        readonly string id;
+        protected string id;
         bool loaded;
         public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
-        public InterstitialAd(string adUnitId) { id = adUnitId; }
 
-        public void LoadAd(AdRequest request)
+        protected void Load()
         {
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -38,41 +37,47 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
-        public void Show()
+        protected bool Present(string kind)
         {
-            if (!loaded) return;
+            if (!loaded) return false;
             loaded = false;
-            Console.WriteLine("[ad] interstitial " + id);
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Console.WriteLine("[ad] " + kind + " " + id);
+            return true;
         }
 
-        public void Destroy() { loaded = false; }
+        protected void Close() => OnAdClosed?.Invoke(this, EventArgs.Empty);
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : FullScreenAd
+    {
+        public InterstitialAd(string adUnitId) { id = adUnitId; }
+
+        public void LoadAd(AdRequest request) => Load();
+
+        public void Show()
+        {
+            if (Present("interstitial")) Close();
+        }
+
+        public void Destroy() { }
+    }
+
+    public class RewardBasedVideoAd : FullScreenAd
     {
         public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
-        string id;
-        bool loaded;
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
         public event EventHandler<Reward> OnAdRewarded;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
             id = adUnitId;
-            loaded = true;
-            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+            Load();
         }
-
-        public bool IsLoaded() => loaded;
 
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Console.WriteLine("[ad] rewarded video " + id);
+            if (!Present("rewarded video")) return;
             OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
-            OnAdClosed?.Invoke(this, EventArgs.Empty);
+            Close();
         }
     }
 
