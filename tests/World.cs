@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -47,21 +46,10 @@ public static class World
         return output;
     }
 
-    // the scene the commands asked for, built or not yet
+    // the scene open after the commands
     public static string SceneAfter(string commands)
     {
-        TextWriter error = Console.Error;
-        StringWriter asked = new StringWriter();
-        Console.SetError(asked);
-        try
-        {
-            Run(commands);
-        }
-        finally
-        {
-            Console.SetError(error);
-        }
-        Match m = Regex.Match(asked.ToString(), "Scene (\\w+) is not built yet");
-        return m.Success ? m.Groups[1].Value : SceneManager.GetActiveScene().name;
+        Run(commands);
+        return SceneManager.GetActiveScene().name;
     }
 }
