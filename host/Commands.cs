@@ -189,6 +189,11 @@ public static class Commands
                     Console.WriteLine(go.name + ": " + Regex.Replace(text.text, "<[^>]*>", ""));
                 }
             }
+            Transform row = go.transform.parent;
+            if (row != null && LastActiveChild(row) == go.transform && Pictures(row).Count > 0)
+            {
+                Console.WriteLine("images: " + string.Join(", ", Pictures(row)));
+            }
             HeatMeter heat = go.GetComponent<HeatMeter>();
             if (heat != null)
             {
@@ -218,6 +223,37 @@ public static class Commands
         }
         Console.WriteLine("click: " + string.Join(", ", clickable));
         Console.WriteLine("sounds: " + string.Join(", ", sounds));
+    }
+
+    static Transform LastActiveChild(Transform row)
+    {
+        for (int i = row.childCount - 1; i >= 0; i--)
+        {
+            if (row.GetChild(i).gameObject.activeSelf)
+            {
+                return row.GetChild(i);
+            }
+        }
+        return null;
+    }
+
+    // the plain pictures of a row (a parent of texts): the children with a visible Image and no text, button or children of their own
+    static List<string> Pictures(Transform row)
+    {
+        List<string> names = new List<string>();
+        bool texts = false;
+        for (int i = 0; i < row.childCount; i++)
+        {
+            GameObject child = row.GetChild(i).gameObject;
+            Image image = child.GetComponent<Image>();
+            texts |= child.GetComponent<Text>() != null;
+            if (child.activeSelf && image != null && image.enabled && image.color.a > 0 && child.transform.childCount == 0
+                && child.GetComponent<Text>() == null && child.GetComponent<Button>() == null && child.GetComponent<Toggle>() == null)
+            {
+                names.Add(child.name);
+            }
+        }
+        return texts ? names : new List<string>();
     }
 
     static bool HasMouseScript(GameObject go)

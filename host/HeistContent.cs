@@ -127,8 +127,9 @@ public static class HeistContent
         return item;
     }
 
-    // The door hierarchy of heist.md on go (a prefab root, or a map object for doors placed directly); child 0 is the reader light when
-    // electronic. The click collider stays off the centres of the tiles around the door, so "click Tile i,j" there walks.
+    // A door on go (a prefab root, or a map object for doors placed directly): its sprites, click collider, wall Item, Door or
+    // ElectronicDoor, "Collider" child and the TriggerTop / TriggerBottom areas; child 0 is the reader light when electronic.
+    // The click collider stays off the centres of the tiles around the door, so "click Tile i,j" there walks.
     public static Door MakeDoor(GameObject go, PlaceHolder.Orientation o, Door.Level level, bool electronic = false)
     {
         go.tag = "Door";
@@ -343,7 +344,8 @@ public static class HeistContent
     }
 }
 
-// Builds one floor of a house as heist.md describes: a prefab registered under Prefabs/Maps, or live objects under a parent.
+// Builds one floor of a house (a Map with its CDD, rooms of floor tiles, walls, the Start tile, doors, spots, containers, stairs):
+// a prefab registered under Prefabs/Maps, or live objects under a parent.
 public class MapBuilder
 {
     public readonly GameObject root;

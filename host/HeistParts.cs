@@ -62,7 +62,7 @@ public static class HeistParts
             .AddState("Up").AddState("BackpackGoingDown").AddState("BackpackGoingUp", 0.5f, "Up")
             .AddTransition("Up", "BackpackGoingDown", "ShowBackpack").AddTransition("BackpackGoingUp", "BackpackGoingDown", "ShowBackpack")
             .AddTransition("BackpackGoingDown", "BackpackGoingUp", "HideBackpack")
-            .AddEvent("BackpackGoingDown", "EnableBackpack").AddEvent("BackpackGoingUp", "DisableBackpack");
+            .AddEvent("BackpackGoingDown", "EnableBackpack", at: 0.5f).AddEvent("BackpackGoingUp", "DisableBackpack");
         Sprite empty = Centered("Sprites/GUI/backpack_box_empty", 24, 24), occupied = Centered("Sprites/GUI/backpack_box_occupied", 24, 24);
         for (int tier = 1; tier <= 3; tier++)
         {

@@ -51,7 +51,7 @@ public class EndingTests
         string call = World.Run("click WatchVideo\nshow\nwait 4\nshow");
         Assert.Contains("[ad] rewarded video", call);
         Assert.Contains("ringing_tone_hang_up", call);
-        Assert.Contains("DialogText: " + L("last_call_intro") + "\nclick: DialogBalloon\n", call);
+        Assert.Contains("DialogText: " + L("last_call_intro") + "\nimages: DialogPanel, RightHead\nclick: DialogBalloon\n", call);
         Assert.Contains("tic_tac (loop)", call);
         string typed = World.Run("click DialogBalloon\nshow");
         Assert.Contains("DialogText: " + L("last_call_intro") + "\n", typed);

@@ -171,12 +171,14 @@ public class HouseTests
         small.disposable = false;
 
         World.Run("click " + Typed(wide) + "\nwait 15");
+        Assert.Contains("DialogText: " + Local.Instance.Value("backpack_help"), World.Run("click " + Typed(wide) + "\nshow"));
+        Assert.Empty(Backpack.Instance.items);
         Assert.Contains("free: Box 1,1, Box 2,1", World.Run("drag " + Typed(wide) + " Box 3,2\nshow"));
         Assert.False(wide.snapped);
         Assert.Equal(Color.red, wide.GetComponent<SpriteRenderer>().color);
         World.Run("drag " + Typed(wide) + " Box 1,2");
         Assert.True(wide.snapped);
-        Assert.Contains("free: Box 1,1, Box 2,1, Box 3,1, Box 3,2 | taken: Box 1,2, Box 2,2", World.Run("click OK\nclick Backpack\nshow"));
+        Assert.Contains("free: Box 1,1, Box 2,1, Box 3,1, Box 3,2 | taken: Box 1,2, Box 2,2", World.Run("click OK\nclick Backpack\nwait 1\nshow"));
 
         World.Run("click OK\nclick " + Typed(small) + "\nwait 15\ndrag " + Typed(small) + " Box 2,2");
         Assert.False(small.snapped);
@@ -202,7 +204,7 @@ public class HouseTests
         string resume = World.Run("click Yes\nwait 12\nshow");
         int reputation = Mathf.CeilToInt(item.realValue * GameRules.REPUTATION_PER_COIN);
         Assert.Contains("TotalValue: + " + item.realValue + "\nReputationLabel: Reputation:\nReputationValue: + " + reputation + "\nHeatLabel: Heat:\nHeatValue: + "
-            + Mathf.CeilToInt(100f * Mathf.CeilToInt(heat) / GameRules.MAX_HEAT) + "%\nContinueText: " + Local.Instance.Value("continue") + "\nValue: + " + item.realValue + "\n", resume);
+            + Mathf.CeilToInt(100f * Mathf.CeilToInt(heat) / GameRules.MAX_HEAT) + "%\nimages: ResumeBackpack\nContinueText: " + Local.Instance.Value("continue") + "\nValue: + " + item.realValue + "\n", resume);
         Assert.Contains("scene: Neighborhood\nHeatMeter: " + Mathf.RoundToInt(100 * heat / GameRules.MAX_HEAT) + "%\nMoney: " + item.realValue + "\nReputation: " + (1000 + reputation).ToString("n0") + "\nNight: " + Local.Instance.Value("night") + " 2", World.Run("click Continue\nshow"));
     }
 

@@ -35,6 +35,15 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheMenuHasStartedBeforeTheFirstTypedClick()
+    {
+        Assert.Contains("error: no active object named Continue", World.Run("click Continue"));
+        World.Run("click SkipTutorial");
+        World.Restart();
+        Assert.Equal("Neighborhood", World.SceneAfter("click NewGame"));
+    }
+
+    [Fact]
     public void MenuSettingsOutliveARestartAndMusicFollowsThem()
     {
         Assert.Contains("menu_intro", World.Run("show"));
@@ -78,9 +87,9 @@ public class MenuTests
         Assert.Equal(new[] { "600", "500", "400", "300", "200" }, Regex.Matches(board, "Reputation: (.*)").Select(m => m.Groups[1].Value.Trim()));
         Assert.Contains("Nights: 1 " + Local.Instance.Value("night") + "\n", board);
         Assert.Contains("Nights: 2 " + Local.Instance.Value("nights") + "\n", board);
-        GameObject[] scores = Engine.AllObjects().Where(o => o.GetComponent<ScoreScript>() != null).ToArray();
-        Assert.Equal(new[] { true, false, false, false, false }, scores.Select(s => s.GetComponent<ScoreScript>().ruby.activeSelf));
-        Assert.Equal(new[] { false, false, true, false, false }, scores.Select(s => s.GetComponent<ScoreScript>().selectionBox.activeSelf));
+        Assert.Equal(new[] { "1", "3" }, Regex.Matches(board, "Position: (.)\n(?:.*\n){4}images").Select(m => m.Groups[1].Value));
+        Assert.Contains("Reputation: 600\nMoney: 0\nNights: 5 " + Local.Instance.Value("nights") + "\nimages: Ruby\n", board);
+        Assert.Contains("Reputation: 400\nMoney: 0\nNights: 3 " + Local.Instance.Value("nights") + "\nimages: Selection\n", board);
         Assert.Contains("scene: Menu", World.Run("click Back\nshow"));
         Assert.Contains("scene: Menu", World.Run("click TopScores\nkey Escape\nshow"));
     }

@@ -67,6 +67,7 @@ namespace HouseScene
             {
                 return false;
             }
+            Hud.Instance.buttonOk.SetActive(true);
             Persistence.GameData.gameState = Persistence.State.BACKPACK;
             return true;
         }
@@ -74,6 +75,7 @@ namespace HouseScene
         public void CloseBackPack()
         {
             Backpack.Instance.Hide();
+            Hud.Instance.buttonOk.SetActive(false);
             Persistence.GameData.gameState = Persistence.State.HEIST;
         }
 

@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         internal class State { public string name, next; public float length; }
         internal class Transition { public string from, to, trigger, boolName; public bool boolValue; }
-        internal class AnimEvent { public string state, method; public float every; }
+        internal class AnimEvent { public string state, method; public float every, at; }
         internal readonly List<State> states = new List<State>();
         internal readonly List<Transition> transitions = new List<Transition>();
         internal readonly List<AnimEvent> events = new List<AnimEvent>();
@@ -28,10 +28,10 @@ namespace UnityEngine
             return this;
         }
 
-        // host hook: calls method on the object's scripts when the state is entered, or every `every` seconds while in it
-        public RuntimeAnimatorController AddEvent(string state, string method, float every = 0)
+        // host hook: calls method on the object's scripts when the state is entered, or every `every` seconds while in it, or once `at` seconds into it
+        public RuntimeAnimatorController AddEvent(string state, string method, float every = 0, float at = 0)
         {
-            events.Add(new AnimEvent { state = state, method = method, every = every });
+            events.Add(new AnimEvent { state = state, method = method, every = every, at = at });
             return this;
         }
 
@@ -93,6 +93,7 @@ namespace UnityEngine
             foreach (var e in controller.events)
                 if (e.state == current && e.every > 0)
                     for (int n = (int)(stateTime / e.every) - (int)(t0 / e.every); n > 0 && state == current; n--) Call(e.method);
+                else if (e.state == current && e.at > 0 && t0 < e.at && stateTime >= e.at) Call(e.method);
             if (state != current) return;
             RuntimeAnimatorController.State s = controller.Find(state);
             foreach (var tr in controller.transitions)
@@ -114,7 +115,7 @@ namespace UnityEngine
             state = name;
             stateTime = 0;
             foreach (var e in controller.events)
-                if (e.state == name && e.every <= 0 && state == name) Call(e.method);
+                if (e.state == name && e.every <= 0 && e.at <= 0 && state == name) Call(e.method);
         }
 
         void Call(string method)

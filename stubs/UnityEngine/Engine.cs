@@ -36,6 +36,24 @@ namespace UnityEngine
         {
             Time.frames++;
             Input.BeginFrame();
+            StartPending();
+            Physics2D.Step();
+            Input.SendMouseEvents();
+            CallAll("Update");
+            Coroutines.Step();
+            CallAll("LateUpdate");
+            foreach (var d in destroyQueue.FindAll(d => d.time <= Time.time + 1e-4f))
+            {
+                destroyQueue.Remove(d);
+                DestroyNow(d.obj);
+            }
+            if (SceneManager.LoadPending()) StartPending(); // as in Unity, a loaded scene starts before the next input
+            objects.RemoveAll(g => g.destroyed);
+            Input.EndFrame();
+        }
+
+        static void StartPending()
+        {
             while (pendingStart.Count > 0)
             {
                 Behaviour[] starting = pendingStart.ToArray();
@@ -47,19 +65,6 @@ namespace UnityEngine
                         Call(b, "Start");
                     }
             }
-            Physics2D.Step();
-            Input.SendMouseEvents();
-            CallAll("Update");
-            Coroutines.Step();
-            CallAll("LateUpdate");
-            foreach (var d in destroyQueue.FindAll(d => d.time <= Time.time + 1e-4f))
-            {
-                destroyQueue.Remove(d);
-                DestroyNow(d.obj);
-            }
-            SceneManager.LoadPending();
-            objects.RemoveAll(g => g.destroyed);
-            Input.EndFrame();
         }
 
         // host hook: destroys every live object and forgets time, input and pending work; scenes and assets stay registered

@@ -42,14 +42,14 @@ namespace UnityEngine
             Engine.Frame();
         }
 
-        // host hook: press at from, move to to over ten frames, release there
+        // host hook: press at from, move to to over twenty frames, release there
         public static void Drag(Vector2 from, Vector2 to)
         {
             SetMouse(from, true);
             Engine.Frame();
-            for (int i = 1; i <= 10; i++)
+            for (int i = 1; i <= 20; i++)
             {
-                SetMouse(Vector2.Lerp(from, to, i / 10f), true);
+                SetMouse(Vector2.Lerp(from, to, i / 20f), true);
                 Engine.Frame();
             }
             SetMouse(to, false);

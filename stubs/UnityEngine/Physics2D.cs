@@ -14,6 +14,7 @@ namespace UnityEngine
         {
             get
             {
+                if (!enabled || !gameObject.activeInHierarchy) return new Bounds();
                 Rect r = Local;
                 Vector3 s = transform.lossyScale, p = transform.position;
                 Vector3 a = p + Vector3.Scale(new Vector2(r.x, r.y) + offset, s), b = p + Vector3.Scale(new Vector2(r.x + r.width, r.y + r.height) + offset, s);

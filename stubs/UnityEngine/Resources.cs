@@ -52,7 +52,7 @@ namespace UnityEngine
                 JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
             }
             else if (type == typeof(Sprite)) asset = Sprite.Blank(Path.GetFileName(path));
-            else if (type == typeof(AudioClip)) asset = new AudioClip(Path.GetFileName(path));
+            else if (type == typeof(AudioClip)) asset = new AudioClip(Path.GetFileName(path), 0.3f); // as short as a real sound effect
             else return null;
             return loaded[key] = asset;
         }

@@ -25,9 +25,9 @@ namespace UnityEngine.SceneManagement
             else Console.Error.WriteLine("Scene " + sceneName + " is not built yet");
         }
 
-        internal static void LoadPending()
+        internal static bool LoadPending()
         {
-            if (pending == null) return;
+            if (pending == null) return false;
             string name = pending;
             pending = null;
             foreach (GameObject g in Engine.AllObjects())
@@ -38,6 +38,7 @@ namespace UnityEngine.SceneManagement
             finally { Engine.building = false; }
             foreach (GameObject g in Engine.AllObjects())
                 foreach (Component c in g.components.ToArray()) Engine.Sync(c);
+            return true;
         }
 
         internal static void Clear()
