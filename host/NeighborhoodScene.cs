@@ -7,7 +7,10 @@ using UnityEngine.UI.Extensions;
 
 public static class NeighborhoodScenes
 {
-    static readonly Vector3[] HOUSE_SPOTS = { new Vector3(-6, 2, 1), new Vector3(0, 3, 1), new Vector3(6, 2, 1) };
+    static readonly Vector3[] HOUSE_SPOTS = {
+        new Vector3(-8, 4, 1), new Vector3(-4, 4, 1), new Vector3(0, 4, 1), new Vector3(4, 4, 1), new Vector3(8, 4, 1),
+        new Vector3(-8, 0.5f, 1), new Vector3(-4, 0.5f, 1), new Vector3(0, 0.5f, 1), new Vector3(4, 0.5f, 1), new Vector3(8, 0.5f, 1)
+    };
     static RuntimeAnimatorController car, moon;
 
     public static void Register()
