@@ -189,10 +189,10 @@ public static class Commands
                     Console.WriteLine(go.name + ": " + Regex.Replace(text.text, "<[^>]*>", ""));
                 }
             }
-            Transform row = go.transform.parent;
-            if (row != null && LastActiveChild(row) == go.transform && Pictures(row).Count > 0)
+            List<string> pictures = go.transform.parent != null && LastActiveChild(go.transform.parent) == go.transform ? Pictures(go.transform.parent) : null;
+            if (pictures != null && pictures.Count > 0)
             {
-                Console.WriteLine("images: " + string.Join(", ", Pictures(row)));
+                Console.WriteLine("images: " + string.Join(", ", pictures));
             }
             HeatMeter heat = go.GetComponent<HeatMeter>();
             if (heat != null)

@@ -74,13 +74,6 @@ public static class Ui
         return sprite;
     }
 
-    public static AudioClip Clip(string path, float seconds)
-    {
-        AudioClip clip = new AudioClip(path, seconds);
-        Resources.Register(path, clip);
-        return clip;
-    }
-
     // a DialogManager with its clickable balloon
     public static DialogManager Dialogs(GameObject parent)
     {

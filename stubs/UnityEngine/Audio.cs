@@ -5,8 +5,7 @@ namespace UnityEngine
     {
         public float length;
 
-        // host hook: a clip that lasts length seconds
-        public AudioClip(string name, float length = 1f)
+        internal AudioClip(string name, float length)
         {
             this.name = name;
             this.length = length;
