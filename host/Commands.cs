@@ -211,7 +211,7 @@ public static class Commands
             }
             if (button == null && toggle == null && HasMouseScript(go))
             {
-                clickable.Add(go.name);
+                clickable.Add(go.name + Marks(go.transform));
             }
             foreach (AudioSource source in go.GetComponents<AudioSource>())
             {
@@ -254,6 +254,21 @@ public static class Commands
             }
         }
         return texts ? names : new List<string>();
+    }
+
+    // the sprites shown on an object's active children, as the arrow or star over a house: " [star]"
+    static string Marks(Transform t)
+    {
+        List<string> names = new List<string>();
+        for (int i = 0; i < t.childCount; i++)
+        {
+            SpriteRenderer mark = t.GetChild(i).GetComponent<SpriteRenderer>();
+            if (t.GetChild(i).gameObject.activeSelf && mark != null && mark.enabled && mark.sprite != null)
+            {
+                names.Add(mark.sprite.name);
+            }
+        }
+        return names.Count > 0 ? " [" + string.Join(", ", names) + "]" : "";
     }
 
     static bool HasMouseScript(GameObject go)

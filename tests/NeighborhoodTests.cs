@@ -30,6 +30,7 @@ public class NeighborhoodTests
         Persistence.GameData.lastMissionNight = -1;
         Persistence.GameData.heat = 50;
         Persistence.GameData.houseVisited.Add("House POOR 1");
+        Persistence.GameData.missionHouse = "House POOR 1";
         World.Load("Neighborhood");
         World.Run("show");
         string mission = Persistence.GameData.missionHouse;
@@ -40,9 +41,7 @@ public class NeighborhoodTests
         Assert.Contains("Reputation: 200\nNight: " + Local.Instance.Value("night") + " 5\n", night);
         Assert.Equal(50, Hud.Instance.heatMeter.Heat);
         Assert.Contains("no active object", World.Run("click House POOR 1"));
-        House house = Persistence.GameData.mission.house;
-        Assert.Equal(mission, house.name);
-        Assert.Same(house.starIcon, house.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+        Assert.Contains(mission + " [star]", night);
 
         Assert.Equal(Persistence.Neighborhood.MEDIUM, Persistence.GameData.maxNeighborhoodAvailable);
         Assert.Equal("Neighborhood", World.SceneAfter("click House RICH 1"));

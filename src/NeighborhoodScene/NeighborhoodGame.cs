@@ -59,12 +59,9 @@ namespace NeighborhoodScene
             }
 
             data.mission = null;
-            if (!string.IsNullOrEmpty(data.missionHouse))
+            if (!string.IsNullOrEmpty(data.missionHouse) && !data.houseVisited.Contains(data.missionHouse))
             {
-                if (!data.houseVisited.Contains(data.missionHouse))
-                {
-                    data.mission = new Mission(data.missionHouse, data.missionPrize);
-                }
+                data.mission = new Mission(data.missionHouse, data.missionPrize);
             }
             else if (Mission.IsMissionAvailable())
             {
