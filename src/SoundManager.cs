@@ -156,7 +156,7 @@ public class SoundManager : MonoBehaviour {
 	}
 	public AudioSource PlayLoopWithFadeIn (string clipName, float finalVolume, float time) {
 		Debug.Log ("play loop with fade in. Final volume: " + finalVolume);
-		AudioSource source = PlayLoop (clipName, finalVolume);
+		AudioSource source = PlayLoop (clipName, 0);
 		StartCoroutine (FadeIn (source, finalVolume, time));
 		return source;
 	}
@@ -182,7 +182,7 @@ public class SoundManager : MonoBehaviour {
 				// Also possible that more clips are all playing loops
 				if (++count > MAX_AUDIO_SOURCES) {
 					Debug.LogWarning ("Max audio sources reached");
-					return null;
+					break;
 				}
 			}
 		}

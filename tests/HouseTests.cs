@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using HouseScene;
 using UnityEngine;
 using Xunit;
@@ -164,7 +165,7 @@ public class HouseTests
     [Fact]
     public void PickedItemsGoIntoFreeBoxesOrTheTrashBin()
     {
-        Enter("POOR", 0, () => Loot(true) != null && Loot() != null);
+        Enter("POOR", 0, () => Loot(true) != null && Loot() != null && All<Pickable>().Count(p => p.transform.parent != null && p.transform.parent.name.StartsWith("Spot")) > 2);
         OpenDoors();
         Pickable wide = Loot(true), small = Loot();
         small.AddAlarmSensor(new GameObject("Alarm system").AddComponent<Alarm>());
@@ -179,6 +180,8 @@ public class HouseTests
         World.Run("drag " + Typed(wide) + " Box 1,2");
         Assert.True(wide.snapped);
         Assert.Contains("free: Box 1,1, Box 2,1, Box 3,1, Box 3,2 | taken: Box 1,2, Box 2,2", World.Run("click OK\nclick Backpack\nwait 1\nshow"));
+        Assert.Contains("| taken: Box 1,2, Box 2,2", World.Run("drag " + Typed(wide) + " Exit\nshow"));
+        Assert.True(wide.snapped);
 
         World.Run("click OK\nclick " + Typed(small) + "\nwait 15\ndrag " + Typed(small) + " Box 2,2");
         Assert.False(small.snapped);
@@ -190,6 +193,28 @@ public class HouseTests
         Assert.Equal(Persistence.State.BACKPACK, Persistence.GameData.gameState);
         World.Run("click OK");
         Assert.Equal(Persistence.State.HEIST, Persistence.GameData.gameState);
+
+        Pickable flat = All<Pickable>().First(p => p.transform.parent != null && p.transform.parent.name.StartsWith("Spot"));
+        flat.shape = new GameObject("Flat");
+        World.Run("click " + Typed(flat) + "\nwait 15\ndrag " + Typed(flat) + " Box 1,1");
+        Assert.True(flat.snapped);
+        Assert.Equal(Persistence.State.HEIST, Persistence.GameData.gameState);
+    }
+
+    [Fact]
+    public void WalkingFromYardToGardenKeepsOneCricketsLoopAndAPlaceOffTheMapsKeepsTheMap()
+    {
+        Enter("POOR");
+        OpenDoors();
+        All<Room>().First(r => r.name == "Living").ambient = Room.Ambient.EXTERIOR;
+        string shown = World.Run("click Tile 1,4\nwait 8\nshow");
+        Assert.Equal("Living", House.Instance.currentMap.currentRoom.name);
+        Assert.Single(Regex.Matches(shown, "crickets"));
+
+        Map map = House.Instance.currentMap;
+        Player.Instance.transform.position = new Vector3(-100, -100, Player.Instance.transform.position.z);
+        House.Instance.UpdateCurrentRoom();
+        Assert.Same(map, House.Instance.currentMap);
     }
 
     [Fact]
@@ -244,6 +269,21 @@ public class HouseTests
                 places[i].GetComponentInChildren<Item>(true).value);
             Assert.True(i == 0 || places[i].room.depth >= places[i - 1].room.depth);
         }
+    }
+
+    [Fact]
+    public void TheBuilderSkipsMissingContentRoomlessSpotsAndHousesWithoutWalls()
+    {
+        Enter("RICH");
+        PlaceHolder lost = new GameObject("Spot").AddComponent<PlaceHolder>();
+        lost.predefinedContent = "no_such_item";
+        PlaceHolder[] spots = { lost, new GameObject("Spot").AddComponent<PlaceHolder>() };
+        List<PlaceHolder> places = spots.ToList();
+        HouseBuilder.PopulatePlaceHoldersWithPredefinedContent(House.Instance, places);
+        Assert.Equal(spots, HouseBuilder.SortPlaceHoldersByDepth(places));
+        Random.InitState(0);
+        HouseBuilder.GenerateSafeBoxes(House.Instance, places);
+        Assert.Equal(spots, places);
     }
 
     [Fact]

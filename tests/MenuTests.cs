@@ -55,6 +55,12 @@ public class MenuTests
         Assert.Contains("SkipTutorial [on], Music [off]", menu);
         Assert.DoesNotContain("menu_", menu);
         Assert.Contains("menu_intro", World.Run("click Music\nshow"));
+
+        for (int i = 0; i < 10; i++)
+        {
+            SoundManager.Instance.PlayLoop("loop " + i, 1);
+        }
+        Assert.Equal("extra", SoundManager.Instance.PlayLoop("extra", 1).clip.name);
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using NeighborhoodScene;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class NeighborhoodTests
@@ -53,6 +54,22 @@ public class NeighborhoodTests
     public void ClickingAnOpenHouseRecordsItAndOpensTheHouse()
     {
         NewGame();
+        Vector2 at = new Vector2(2, -4);
+        Input.SetMouse(at, true);
+        World.Run("wait 0.1");
+        EventSystem.PointerOverUI = true;
+        Input.SetMouse(at, false);
+        World.Run("wait 0.1");
+        Vector3 camera = Camera.main.transform.position;
+        Input.SetMouse(at, true);
+        World.Run("wait 0.1");
+        Input.SetMouse(at - new Vector2(3, 0), true);
+        World.Run("wait 0.1");
+        Input.SetMouse(at, false);
+        EventSystem.PointerOverUI = false;
+        World.Run("wait 0.1");
+        Assert.Equal(camera, Camera.main.transform.position);
+
         Assert.Equal("House", World.SceneAfter("click House POOR 2"));
         Assert.Contains("House POOR 2", Persistence.GameData.houseVisited);
         Assert.Equal(Persistence.Neighborhood.POOR, Persistence.GameData.neighborhood);

@@ -57,6 +57,7 @@ namespace HouseScene {
           else { //If no option is available
             SoundManager.Instance.PlayFx("error");
             Hud.Instance.ShowDialog(Local.Instance.Value("no_alarm_kit_dialog"), DialogBalloon.BURGLAR_HEAD);
+            contextButtonsPanel.HideAndDestroy();
             contextButtonsPanel = null;
           }
         }

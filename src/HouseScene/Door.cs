@@ -145,6 +145,7 @@ namespace HouseScene
                 {
                     SoundManager.Instance.PlayFx("error");
                     Hud.Instance.ShowDialog(Local.Instance.Value("door_locked_dialog"), DialogBalloon.BURGLAR_HEAD);
+                    contextButtonsPanel.HideAndDestroy();
                     contextButtonsPanel = null;
                 }
             }

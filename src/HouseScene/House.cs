@@ -162,7 +162,7 @@ namespace HouseScene
       if (currentMap != null) { previousRoom = currentMap.currentRoom; }
 
       Map previousMap = currentMap;
-      currentMap = GetMapAtPosition(Player.Instance.transform.position);
+      currentMap = GetMapAtPosition(Player.Instance.transform.position) ?? previousMap;
 
       currentMap.UpdateCurrentRoom();
 
@@ -171,7 +171,8 @@ namespace HouseScene
 
         if (currentMap.currentRoom.ambient == Room.Ambient.EXTERIOR)
         {
-          exteriorSound = SoundManager.Instance.PlayLoopWithFadeIn("crickets", 0.8f, 1);
+          if (previousRoom == null || previousRoom.ambient != Room.Ambient.EXTERIOR)
+            exteriorSound = SoundManager.Instance.PlayLoopWithFadeIn("crickets", 0.8f, 1);
         }
         else if (exteriorSound != null && exteriorSound.clip.name == "crickets")
         {

@@ -12,15 +12,13 @@ namespace HouseScene
 			for(int i= phList.Count - 1; i>=0; i--) {
 				PlaceHolder ph = phList[i];
 				if( ph.predefinedContent!=null && ph.predefinedContent != string.Empty) {
-          Item item = (Item) Object.Instantiate(
-            new ItemBuilder().Name(ph.predefinedContent).Orientation(ph.orientation).QueryItem()
-          );
+          Item item = new ItemBuilder().Name(ph.predefinedContent).Orientation(ph.orientation).QueryItem();
 					if(item==null) {
 						Debug.LogError("The item " + ph.predefinedContent + " doesnt exist in the library");
 						continue;
 					}
 					Debug.Log("process predefined content " + ph.predefinedContent);
-					house.PlaceObject(item.gameObject, ph, true);
+					house.PlaceObject(Object.Instantiate(item).gameObject, ph, true);
 					phList.RemoveAt(i);
 				}
 			}
@@ -32,7 +30,9 @@ namespace HouseScene
 			foreach(float maxQty in boxMaxQuantity) {
 				bool createBox = Random.Range(0f, 1f) <= maxQty;
 				if(createBox) {
-					phList.Add( GenerateSafeBox(house, phList) );
+					PlaceHolder safeBoxPH = GenerateSafeBox(house, phList);
+					if(safeBoxPH != null)
+						phList.Add(safeBoxPH);
 				}
 				else
 					break;
@@ -43,7 +43,7 @@ namespace HouseScene
       SafeBox safeBox = null;
 			SafeBox.SecurityLevel secLevel = SafeBox.CalculateSecurityLevel((int)house.neighborhood);
 			PlaceHolder[] wallPHs = phList.Where( p => p.type == PlaceHolder.Type.WALL && p.ambient == Room.Ambient.INTERIOR).ToArray();
-			PlaceHolder lastPH = wallPHs[wallPHs.Length-1];
+			PlaceHolder lastPH = wallPHs.LastOrDefault();
 			if(lastPH != null)
 				safeBox = SafeBox.QuerySafeBox(lastPH, secLevel);
 			if( safeBox) {
@@ -258,7 +258,7 @@ namespace HouseScene
 					Debug.Log(ph+ " has a room null");
 				}
 			}
-			return phList.OrderBy( ph => (int)ph.room.depth).ToList<PlaceHolder>();
+			return phList.OrderBy( ph => ph.room == null ? 0 : (int)ph.room.depth).ToList<PlaceHolder>();
 		}
   }
 

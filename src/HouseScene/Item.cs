@@ -56,7 +56,7 @@ namespace HouseScene
       float time = 0f;
       float timeInterval = 10 / 1000f;
       float steps = duration / timeInterval;
-      float alpha = GetComponent<SpriteRenderer>().color.a;
+      float alpha = renderer.color.a;
       float alphaIncrement = (finalAlpha - alpha) / steps;
 
       while (time < duration)

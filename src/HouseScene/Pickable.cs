@@ -270,6 +270,9 @@ namespace HouseScene {
 							if (!Utils.Contains2D(Backpack.Instance.GetComponent<BoxCollider2D>().bounds, (Vector2)transform.position)) {
 								SoundManager.Instance.PlayFx("error");
 								transform.position = flatLastPosition;
+								if (CanBeSnapped()) {
+									Snap();
+								}
 							} else {
 								if (CanBeSnapped()) {
 									Snap();
@@ -437,9 +440,11 @@ namespace HouseScene {
 			}
 
 			// Snap item to box transform position
-			Box firstBox = Backpack.Instance.GetBoxAtPosition(boxes[0].transform.position);
-			Vector2 dif = (Vector2)(firstBox.transform.position - boxes[0].transform.position);
-			transform.position = new Vector3(transform.position.x + dif.x, transform.position.y + dif.y, transform.position.z);
+			if (boxes.Length > 0) {
+				Box firstBox = Backpack.Instance.GetBoxAtPosition(boxes[0].transform.position);
+				Vector2 dif = (Vector2)(firstBox.transform.position - boxes[0].transform.position);
+				transform.position = new Vector3(transform.position.x + dif.x, transform.position.y + dif.y, transform.position.z);
+			}
 			
 			// Adjust sort order once snapped
 			GetComponent<SpriteRenderer>().sortingOrder = ITEM_SNAPPED_SORT_ORDER;

@@ -52,6 +52,7 @@ namespace HouseScene {
 				} else { 
 					SoundManager.Instance.PlayFx("error");
 					Hud.Instance.ShowDialog(Local.Instance.Value("safe_box_locked_dialog"), DialogBalloon.BURGLAR_HEAD);
+					contextButtonsPanel.HideAndDestroy();
 					contextButtonsPanel = null;
 				}
 			}

@@ -46,7 +46,7 @@ public class Neighborhood : MonoBehaviour {
     }
 
     void OnMouseUp() {
-        if(!EventSystem.current.IsPointerOverGameObject() && 
+        if(mouseDown && !EventSystem.current.IsPointerOverGameObject() && 
            Persistence.GameData.gameState == Persistence.State.NEIGHBORHOOD) 
         {
             if((initialScreenPosition - (Vector2)Input.mousePosition).magnitude < MINIMUM_DRAGGING_THRESHOLD_PX) {
@@ -56,8 +56,8 @@ public class Neighborhood : MonoBehaviour {
                     building.Click();
                 }
             }
-            mouseDown = false;
         }
+        mouseDown = false;
     }
 
     public IBuilding GetBuildingInPosition(Vector2 pos) {
