@@ -56,10 +56,16 @@ public class HouseTests
         }
     }
 
-    // a loot item on the floor or a wall (not in a container): one box wide, or two boxes side by side
+    // a loot item on the floor or a wall (not in a container)
+    static bool OnASpot(Pickable p)
+    {
+        return p.transform.parent != null && p.transform.parent.name.StartsWith("Spot");
+    }
+
+    // such an item one box wide, or two boxes side by side
     static Pickable Loot(bool wide = false)
     {
-        return All<Pickable>().FirstOrDefault(p => p.transform.parent != null && p.transform.parent.name.StartsWith("Spot")
+        return All<Pickable>().FirstOrDefault(p => OnASpot(p)
             && p.shape.GetComponentsInChildren<Box>().Select(b => b.transform.localPosition)
                 .SequenceEqual(wide ? new[] { Vector3.zero, Vector3.right } : new[] { Vector3.zero, Vector3.up }.Take(p.shape.transform.childCount)));
     }
@@ -165,7 +171,7 @@ public class HouseTests
     [Fact]
     public void PickedItemsGoIntoFreeBoxesOrTheTrashBin()
     {
-        Enter("POOR", 0, () => Loot(true) != null && Loot() != null && All<Pickable>().Count(p => p.transform.parent != null && p.transform.parent.name.StartsWith("Spot")) > 2);
+        Enter("POOR", 0, () => Loot(true) != null && Loot() != null && All<Pickable>().Count(OnASpot) > 2);
         OpenDoors();
         Pickable wide = Loot(true), small = Loot();
         small.AddAlarmSensor(new GameObject("Alarm system").AddComponent<Alarm>());
@@ -194,7 +200,7 @@ public class HouseTests
         World.Run("click OK");
         Assert.Equal(Persistence.State.HEIST, Persistence.GameData.gameState);
 
-        Pickable flat = All<Pickable>().First(p => p.transform.parent != null && p.transform.parent.name.StartsWith("Spot"));
+        Pickable flat = All<Pickable>().First(OnASpot);
         flat.shape = new GameObject("Flat");
         World.Run("click " + Typed(flat) + "\nwait 15\ndrag " + Typed(flat) + " Box 1,1");
         Assert.True(flat.snapped);

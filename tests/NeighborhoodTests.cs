@@ -56,18 +56,13 @@ public class NeighborhoodTests
         NewGame();
         Vector2 at = new Vector2(2, -4);
         Input.SetMouse(at, true);
-        World.Run("wait 0.1");
+        Engine.Frame();
         EventSystem.PointerOverUI = true;
         Input.SetMouse(at, false);
-        World.Run("wait 0.1");
+        Engine.Frame();
         Vector3 camera = Camera.main.transform.position;
-        Input.SetMouse(at, true);
-        World.Run("wait 0.1");
-        Input.SetMouse(at - new Vector2(3, 0), true);
-        World.Run("wait 0.1");
-        Input.SetMouse(at, false);
+        Input.Drag(at, at - new Vector2(3, 0));
         EventSystem.PointerOverUI = false;
-        World.Run("wait 0.1");
         Assert.Equal(camera, Camera.main.transform.position);
 
         Assert.Equal("House", World.SceneAfter("click House POOR 2"));

@@ -162,7 +162,8 @@ namespace HouseScene
       if (currentMap != null) { previousRoom = currentMap.currentRoom; }
 
       Map previousMap = currentMap;
-      currentMap = GetMapAtPosition(Player.Instance.transform.position) ?? previousMap;
+      currentMap = GetMapAtPosition(Player.Instance.transform.position);
+      if (currentMap == null) { currentMap = previousMap; }
 
       currentMap.UpdateCurrentRoom();
 
