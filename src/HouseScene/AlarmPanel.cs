@@ -39,7 +39,7 @@ namespace HouseScene {
 			if(Persistence.GameData.gameState == Persistence.State.HEIST) {
 				if(!playerInRange) {
 					SoundManager.Instance.PlayFx("click");
-					Player.Instance.MoveTo( (Vector2) transform.parent.position);
+					Player.Instance.MoveTo(transform.parent.position);
 					Player.Instance.targetObject = gameObject;
 					Utils.HighlightObject(gameObject, Color.white, 0.5f, false);
 				} else {

@@ -25,7 +25,7 @@ namespace HouseScene
 
         void Start()
         {
-            clickEffectPrefab = Resources.Load<GameObject>("Prefabs/Others/ClickableEffect") as GameObject;
+            clickEffectPrefab = Resources.Load<GameObject>("Prefabs/Others/ClickableEffect");
             camera = Camera.main;
             cameraScript = camera.GetComponent<PlayerCamera>();
 
@@ -91,7 +91,7 @@ namespace HouseScene
                         Player.Instance.MoveTo(new List<Vector2>(path));
                     }
                     SoundManager.Instance.PlayFx("Click");
-                    GameObject effect = Instantiate(clickEffectPrefab) as GameObject;
+                    GameObject effect = Instantiate(clickEffectPrefab);
                     effect.transform.position = pos;
 
                     StartCoroutine(RemoveEffect(effect));

@@ -34,7 +34,7 @@ namespace HouseScene
                     Debug.Log("click on electronicDoor");
 
                     SoundManager.Instance.PlayFx("click");
-                    Player.Instance.MoveTo((Vector2)GetTriggerInThePlayerSide().transform.position);
+                    Player.Instance.MoveTo(GetTriggerInThePlayerSide().transform.position);
                     Player.Instance.targetObject = gameObject;
 
                     Utils.HighlightObject(gameObject, Color.white);

@@ -114,7 +114,7 @@ namespace HouseScene
             
             if (resumeFinished)
             {
-               ((HeistGame)(object)BaseGame.Instance).CloseMissionResume();
+               ((HeistGame)BaseGame.Instance).CloseMissionResume();
             }
             else
             {
@@ -226,7 +226,7 @@ namespace HouseScene
             while (i < moneyEarned){
                 time += Time.deltaTime;
                 if(moneyEarned > MAX_DIGITS){ // if is too many digits
-                    i = (int)Mathf.Lerp(0, (float)moneyEarned, time/ MAX_TIME_DIGIT_COUNT_SEC);
+                    i = (int)Mathf.Lerp(0, moneyEarned, time/ MAX_TIME_DIGIT_COUNT_SEC);
                 }else {                                   
                     i +=2;
                 }
@@ -257,7 +257,7 @@ namespace HouseScene
                 time += Time.deltaTime;
 
                 if (reputationEarned > MAX_DIGITS){ // if is too many digits
-                    i = (int)Mathf.Lerp(0, (float)(reputationEarned), time / MAX_TIME_DIGIT_COUNT_SEC);
+                    i = (int)Mathf.Lerp(0, reputationEarned, time / MAX_TIME_DIGIT_COUNT_SEC);
                 }else{
                     i += 2;
                 }

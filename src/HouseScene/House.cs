@@ -438,7 +438,7 @@ namespace HouseScene
           return;
         }
 
-        Vector2 pos = (Vector2)(ph.transform.position + (Vector3)Utils.UP / 2);
+        Vector2 pos = ph.transform.position + (Vector3)Utils.UP / 2;
 
         Room room = map.GetRoomAtPosition(pos);
         if (room == null)

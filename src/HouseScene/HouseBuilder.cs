@@ -116,7 +116,7 @@ namespace HouseScene
 					.Ambient(ph.ambient)
 					.Style(house.style)
 					.OnlyContained(ph.isContainer)
-					.Neighborhood((Persistence.Neighborhood) house.neighborhood)
+					.Neighborhood(house.neighborhood)
 					.Value((Pickable.Value) value);
 				Item item = builder.QueryRandomItem();
 				if(item) {
@@ -258,7 +258,7 @@ namespace HouseScene
 					Debug.Log(ph+ " has a room null");
 				}
 			}
-			return phList.OrderBy( ph => ph.room == null ? 0 : (int)ph.room.depth).ToList<PlaceHolder>();
+			return phList.OrderBy( ph => ph.room == null ? 0 : ph.room.depth).ToList<PlaceHolder>();
 		}
   }
 

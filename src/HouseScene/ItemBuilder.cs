@@ -135,7 +135,7 @@ namespace HouseScene
 			}
 
 			if(onlyContained) {
-			  items = items.Where( it => { bool val = true; return it.canBeContained == val;});
+			  items = items.Where( it => it.canBeContained);
 			}
 
       return items.ToArray();
@@ -150,7 +150,7 @@ namespace HouseScene
     }
 
     public static Item CreateItem(Item prefab, PlaceHolder.Orientation orientation) {
-      Item item = UnityEngine.Object.Instantiate(prefab) as Item;
+      Item item = UnityEngine.Object.Instantiate(prefab);
 
       if(orientation == PlaceHolder.Orientation.WEST || orientation == PlaceHolder.Orientation.EAST) {
         item.FlipHorizontally();

@@ -267,7 +267,7 @@ namespace HouseScene {
 						}
 					} else {
 						if (inBackpack && !Backpack.Instance.autoClose) {
-							if (!Utils.Contains2D(Backpack.Instance.GetComponent<BoxCollider2D>().bounds, (Vector2)transform.position)) {
+							if (!Utils.Contains2D(Backpack.Instance.GetComponent<BoxCollider2D>().bounds, transform.position)) {
 								SoundManager.Instance.PlayFx("error");
 								transform.position = flatLastPosition;
 								if (CanBeSnapped()) {
@@ -442,7 +442,7 @@ namespace HouseScene {
 			// Snap item to box transform position
 			if (boxes.Length > 0) {
 				Box firstBox = Backpack.Instance.GetBoxAtPosition(boxes[0].transform.position);
-				Vector2 dif = (Vector2)(firstBox.transform.position - boxes[0].transform.position);
+				Vector2 dif = firstBox.transform.position - boxes[0].transform.position;
 				transform.position = new Vector3(transform.position.x + dif.x, transform.position.y + dif.y, transform.position.z);
 			}
 			

@@ -74,7 +74,7 @@ namespace HouseScene {
 
 			// Safe cracking kits
 			if (GameRules.GOD_MODE || ((Persistence.GameData.equipmentList.Contains(GameRules.SafeBoxKit1.denomination) && level == SecurityLevel.EASY)
-				|| (Persistence.GameData.equipmentList.Contains(GameRules.SafeBoxKit2.denomination) && (int)level <= (int)SecurityLevel.HARD))
+				|| (Persistence.GameData.equipmentList.Contains(GameRules.SafeBoxKit2.denomination) && level <= SecurityLevel.HARD))
 				) {
 				GameObject go = Instantiate(Resources.Load<GameObject>("Prefabs/GUI/ButtonSafeKit"));
 				go.GetComponent<ButtonSafeKit>().box = this;

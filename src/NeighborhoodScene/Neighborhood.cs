@@ -40,7 +40,7 @@ public class Neighborhood : MonoBehaviour {
         if(mouseDown) {
             finalWorldPosition = camera.ScreenToWorldPoint(Input.mousePosition);
             Vector2 diff = initialWorldPosition - finalWorldPosition;
-            Vector2 newCamPosition = (Vector2)camera.transform.position + new Vector2(diff.x, diff.y);
+            Vector2 newCamPosition = (Vector2)camera.transform.position + diff;
             cameraScript.MoveToPosition(newCamPosition);            
         }
     }
@@ -71,10 +71,7 @@ public class Neighborhood : MonoBehaviour {
     }
 
     public List<House> GetAvailableHouses() {
-        return new List<House>(Houses).FindAll(h => {
-            bool condition = true;
-            return h.available == condition;
-        });
+        return new List<House>(Houses).FindAll(h => h.available);
     }
 
 }
