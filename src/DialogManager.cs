@@ -37,13 +37,13 @@ public class DialogManager : MonoBehaviour
         }
     }
 
-    public void EnqueueDialog(string text, int sprite)
+    public void EnqueueDialog(string text, int headSprite)
     {
 
         // Only the burglar head sits on the left; every other head index goes to the right.
-        DialogBalloon.Orientation orientation = sprite == DialogBalloon.BURGLAR_HEAD ? DialogBalloon.Orientation.LEFT : DialogBalloon.Orientation.RIGHT;
+        DialogBalloon.Orientation orientation = headSprite == DialogBalloon.BURGLAR_HEAD ? DialogBalloon.Orientation.LEFT : DialogBalloon.Orientation.RIGHT;
 
-        queuedDialogs.Enqueue(new DialogContent(text, sprite, orientation));
+        queuedDialogs.Enqueue(new DialogContent(text, headSprite, orientation));
     }
 
     private void ShowDialogBalloon(DialogContent content)

@@ -21,9 +21,9 @@ public class Equipment {
     /// </summary>
     private int price;
 
-    public Equipment(int order, string type, string name, string description, Payment payment, Persistence.Neighborhood minNeighborhood, int price, int minimumReputation, string spritePath) {
+    public Equipment(int order, string denomination, string name, string description, Payment payment, Persistence.Neighborhood minNeighborhood, int price, int minimumReputation, string spritePath) {
         this.order = order;
-        this.denomination = type;
+        this.denomination = denomination;
         this.name = name;
         this.description = description;
         this.payment = payment;

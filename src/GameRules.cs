@@ -126,7 +126,7 @@ public class GameRules : SingletonScriptableObject<GameRules>
     public static readonly float[] DOG_CHANCE = new float[] { 0.95f, 0.90f, 0.80f, 0.75f, 0.00f };
 
     // CROWBAR
-    public static float[] TIME_CROWBAR_DOOR_ = new float[] { 3, 6, 18 };
+    public static float[] TIME_CROWBAR_DOOR = new float[] { 3, 6, 18 };
     public static int NOISE_PER_SEC_CROWBAR = 5;
 
     // SAFE_BOX

@@ -25,10 +25,10 @@ public class HidingScreen : MonoBehaviour
     /// </summary>
     public void PlayNightAnimation(float duration)
     {
-        StartCoroutine(NighAnimationCoroutine(duration));        
+        StartCoroutine(NightAnimationCoroutine(duration));        
     }
 
-    private IEnumerator NighAnimationCoroutine(float duration)
+    private IEnumerator NightAnimationCoroutine(float duration)
     {
         float alpha = 0.0f;
 

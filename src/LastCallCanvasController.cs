@@ -63,10 +63,10 @@ public class LastCallCanvasController : MonoBehaviour
         
         
 
-        string attrText = Local.Instance.Value("last_call_text");
+        string lastCallText = Local.Instance.Value("last_call_text");
         var chance = GameObject.FindObjectOfType<GameOverScene>().GetLastCallSuccessChance();
-        attrText = attrText.Replace("%chance", Mathf.Round(chance * 100).ToString());
-        this.text.GetComponent<Text>().text = attrText;
+        lastCallText = lastCallText.Replace("%chance", Mathf.Round(chance * 100).ToString());
+        this.text.GetComponent<Text>().text = lastCallText;
 
         StartCoroutine(this.AnimationCoroutine());
     }

@@ -21,7 +21,7 @@ public class NeighborhoodCamera : MonoBehaviour {
     public float zoomTime = 1.0f;
     protected bool pan = true;
 
-    private Camera parent;
+    private Camera cam;
 
     public void OnDrawGizmos() {
         Gizmos.color = Color.red;
@@ -37,7 +37,7 @@ public class NeighborhoodCamera : MonoBehaviour {
         screenAspect = (float)Screen.width / (float)Screen.height;
         cameraBounds = new Bounds();
         UpdateCameraBounds();
-        parent = GetComponent<Camera>();
+        cam = GetComponent<Camera>();
         zoomFinal = Constants.CAMERA_SIZE_DEFAULT;
     }
 
@@ -58,8 +58,8 @@ public class NeighborhoodCamera : MonoBehaviour {
                 pan = false;
             }
         }
-        if(parent.orthographicSize != zoomFinal) {
-            parent.orthographicSize = Mathf.SmoothStep(zoomOrigin, zoomFinal, zoomTimer / zoomTime);
+        if(cam.orthographicSize != zoomFinal) {
+            cam.orthographicSize = Mathf.SmoothStep(zoomOrigin, zoomFinal, zoomTimer / zoomTime);
             zoomTimer += Time.deltaTime;
             UpdateCameraBounds();
         }
@@ -110,13 +110,13 @@ public class NeighborhoodCamera : MonoBehaviour {
 
     public void ZoomIn() {
         zoomTimer = 0.0f;
-        zoomOrigin = parent.orthographicSize;
+        zoomOrigin = cam.orthographicSize;
         zoomFinal = Constants.CAMERA_SIZE_ZOOMED;
     }
 
     public void ZoomOut() {
         zoomTimer = 0.0f;
-        zoomOrigin = parent.orthographicSize;
+        zoomOrigin = cam.orthographicSize;
         zoomFinal = Constants.CAMERA_SIZE_DEFAULT;
     }
 }

@@ -53,9 +53,9 @@ public class TopScoresScene : MonoBehaviour
         var position = 0;
 
         foreach (Score score in scores.scores) {
-            int lastScore = Persistence.Instance.lastScorePosition;
+            int lastScorePosition = Persistence.Instance.lastScorePosition;
             ScoreScript scoreObject = Instantiate(scorePrefab);
-            scoreObject.SetScore(position, score, position == lastScore);
+            scoreObject.SetScore(position, score, position == lastScorePosition);
             scoreObject.transform.SetParent(scoresBoard, false);
             position++;
         }

@@ -113,7 +113,7 @@ public class HouseTests
         heat = Heat;
         Assert.Contains("NoiseMark", World.Run("click ButtonCrowbar\nwait 2\nshow"));
         Assert.InRange(Heat - heat, 2 * GameRules.NOISE_PER_SEC_CROWBAR, 99);
-        World.Run("wait " + GameRules.TIME_CROWBAR_DOOR_[1]);
+        World.Run("wait " + GameRules.TIME_CROWBAR_DOOR[1]);
         Assert.Equal(Entrance.eState.OPEN, doors[2].State);
 
         Container container = All<Container>().First(c => c.transform.parent.parent.name == "Hall");

@@ -26,7 +26,7 @@ namespace HouseScene {
             this.door = door;
             door.action = this;
             int level = (int)door.level;
-            Player.Instance.progressBar.Initialize(GameRules.TIME_CROWBAR_DOOR_[level - 1]);
+            Player.Instance.progressBar.Initialize(GameRules.TIME_CROWBAR_DOOR[level - 1]);
             Player.Instance.StartInteractionAnimation(door.GetDoorCenter());
             coroutine = StartCoroutine(MakeNoise());
             woodCrackingSound = SoundManager.Instance.PlayLoop("forcing_door");

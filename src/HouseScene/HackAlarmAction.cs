@@ -15,15 +15,15 @@ namespace HouseScene {
         /// <summary>
         /// Creates the interface.
         /// </summary>
-        public void Initialize(AlarmPanel alarm) {
+        public void Initialize(AlarmPanel alarmPanel) {
 
             // change position
             transform.position = new Vector3(Player.Instance.transform.position.x, Player.Instance.transform.position.y, BaseGame.Z_DEPTH_TOP);
 
-            this.alarmPanel = alarm;
-            alarm.action = this;
+            this.alarmPanel = alarmPanel;
+            alarmPanel.action = this;
             Player.Instance.progressBar.Initialize(GameRules.TIME_HACK_ALARM);
-            Player.Instance.StartInteractionAnimation(alarm.transform.position);
+            Player.Instance.StartInteractionAnimation(alarmPanel.transform.position);
             wireCuttingSound = SoundManager.Instance.PlayLoop("wire_cutting");
         }
 

@@ -91,7 +91,7 @@ namespace HouseScene
       // Se cargan asincronamente
       foreach (string file in mapsFileName)
       {
-        float timer2 = Time.realtimeSinceStartup;
+        float mapLoadStart = Time.realtimeSinceStartup;
         ResourceRequest req = Resources.LoadAsync<Map>(MAP_PATH + "/" + file);
         while (!req.isDone)
         {
@@ -99,7 +99,7 @@ namespace HouseScene
         }
         Map map = (Map)req.asset;
         maps.Add(map);
-        Debug.Log("*** " + map + " loaded in memory in " + (Time.realtimeSinceStartup - timer2) * 1000f + " ms");
+        Debug.Log("*** " + map + " loaded in memory in " + (Time.realtimeSinceStartup - mapLoadStart) * 1000f + " ms");
       }
 
       for (int i = 0; i < maps.Count; i++)

@@ -26,9 +26,9 @@ namespace HouseScene
 
 
 		public static void GenerateSafeBoxes(House house, List<PlaceHolder> phList) {
-			float[] boxMaxQuantity = GameRules.SAFE_BOX_CHANCE[(int)house.neighborhood];
-			foreach(float maxQty in boxMaxQuantity) {
-				bool createBox = Random.Range(0f, 1f) <= maxQty;
+			float[] boxChances = GameRules.SAFE_BOX_CHANCE[(int)house.neighborhood];
+			foreach(float boxChance in boxChances) {
+				bool createBox = Random.Range(0f, 1f) <= boxChance;
 				if(createBox) {
 					PlaceHolder safeBoxPH = GenerateSafeBox(house, phList);
 					if(safeBoxPH != null)
@@ -165,8 +165,8 @@ namespace HouseScene
 		}
 
 		public static Alarm GenerateAlarm(House house, List<PlaceHolder> phList) {
-			bool createAlarm = Random.Range(0f, 1f) > GameRules.ALARM_CHANCE[(int)house.neighborhood];
-			if(createAlarm) return null;
+			bool skipAlarm = Random.Range(0f, 1f) > GameRules.ALARM_CHANCE[(int)house.neighborhood];
+			if(skipAlarm) return null;
 
 			PlaceHolder[] phArray = phList.Where( p => p.type == PlaceHolder.Type.WALL && p.ambient == Room.Ambient.EXTERIOR && (p.orientation == PlaceHolder.Orientation.SOUTH || p.orientation == PlaceHolder.Orientation.WEST)).ToArray();
       if(phArray.Length<=0) {
@@ -234,19 +234,19 @@ namespace HouseScene
 				Debug.LogError("No start tile found");
 				return;
 			}
-			List<Room> processedRooms = new List<Room>();
+			List<Room> roomsToVisit = new List<Room>();
 			Room currentRoom = house.GetRoomAtPosition(start.transform.position);
 			currentRoom.depth = 1;
-			processedRooms.Add(currentRoom);
+			roomsToVisit.Add(currentRoom);
 
-			while( processedRooms.Count > 0) {
-				Room room = processedRooms[0];
-				processedRooms.RemoveAt(0);
+			while( roomsToVisit.Count > 0) {
+				Room room = roomsToVisit[0];
+				roomsToVisit.RemoveAt(0);
 				List<Room> adjRooms = room.GetAdjacentRooms();
 				foreach(Room adjRoom in adjRooms) {
 					if(adjRoom.depth ==0 || adjRoom.depth > room.depth + 1) {
 						adjRoom.depth = room.depth + 1;
-						processedRooms.Add(adjRoom);
+						roomsToVisit.Add(adjRoom);
           }
 				}
 			}

@@ -79,16 +79,16 @@ namespace HouseScene
     }
 
     public Item QueryRandomItem() {
-      Item[] pdata = this.QueryAll();
-      if(pdata.Length == 0)
+      Item[] items = this.QueryAll();
+      if(items.Length == 0)
         return null;
-      return CreateItem(pdata[UnityEngine.Random.Range(0, pdata.Length)], orientation);
+      return CreateItem(items[UnityEngine.Random.Range(0, items.Length)], orientation);
     }
 
     public Item[] QueryAll() {
-      Item[] pdata = ItemLibrary.Instance.AllItems();
+      Item[] allItems = ItemLibrary.Instance.AllItems();
 
-      IEnumerable<Item> items = pdata.AsEnumerable();
+      IEnumerable<Item> items = allItems.AsEnumerable();
 
 			if(orientation != PlaceHolder.Orientation.NONE && !onlyContained) {
 

@@ -22,9 +22,9 @@ namespace HouseScene
         {
             Vector2 right = Utils.RIGHT, up = Utils.UP;
             float det = right.x * up.y - right.y * up.x;
-            float a = (localPoint.x * up.y - localPoint.y * up.x) / det;
-            float b = (right.x * localPoint.y - right.y * localPoint.x) / det;
-            return (Mathf.FloorToInt(a + EPSILON), Mathf.FloorToInt(b + EPSILON));
+            float alongRight = (localPoint.x * up.y - localPoint.y * up.x) / det;
+            float alongUp = (right.x * localPoint.y - right.y * localPoint.x) / det;
+            return (Mathf.FloorToInt(alongRight + EPSILON), Mathf.FloorToInt(alongUp + EPSILON));
         }
 
         public static Vector2 CenterOf((int, int) tile)
