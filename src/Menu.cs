@@ -84,7 +84,7 @@ public class Menu : MonoBehaviour
 
         if (skipTutorialCheckbox.GetComponent<Toggle>().isOn)
         {
-            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, GameRules.NEIGHBORHOOD_NAME[0]);
+            GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, GameRules.NEIGHBORHOOD_NAME[(int)Persistence.Neighborhood.POOR]);
             SceneManager.LoadScene("Neighborhood");
         }
         else

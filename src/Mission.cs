@@ -77,7 +77,7 @@ public class Mission
 
         // Seleccionamos una Neighborhood que pueda corresponder a la mission por el máximo accesible
         int neighborhood = (int)Persistence.GameData.maxNeighborhoodAvailable;
-		neighborhood = Mathf.Min (neighborhood, 2);
+		neighborhood = Mathf.Min (neighborhood, (int)Persistence.Neighborhood.RICH);
 
         // Seleccionamos una casa al azar
 
