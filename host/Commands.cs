@@ -189,8 +189,9 @@ public static class Commands
                     Console.WriteLine(go.name + ": " + Regex.Replace(text.text, "<[^>]*>", ""));
                 }
             }
-            List<string> pictures = go.transform.parent != null && LastActiveChild(go.transform.parent) == go.transform ? Pictures(go.transform.parent) : null;
-            if (pictures != null && pictures.Count > 0)
+            Transform row = go.transform.parent;
+            List<string> pictures = row != null && LastActiveChild(row) == go.transform ? Pictures(row) : new List<string>();
+            if (pictures.Count > 0)
             {
                 Console.WriteLine("images: " + string.Join(", ", pictures));
             }
@@ -262,8 +263,9 @@ public static class Commands
         List<string> names = new List<string>();
         for (int i = 0; i < t.childCount; i++)
         {
-            SpriteRenderer mark = t.GetChild(i).GetComponent<SpriteRenderer>();
-            if (t.GetChild(i).gameObject.activeSelf && mark != null && mark.enabled && mark.sprite != null)
+            Transform child = t.GetChild(i);
+            SpriteRenderer mark = child.GetComponent<SpriteRenderer>();
+            if (child.gameObject.activeSelf && mark != null && mark.enabled && mark.sprite != null)
             {
                 names.Add(mark.sprite.name);
             }
